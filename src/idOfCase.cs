@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class idOfCase : MonoBehaviour
+{
+	public int ID;
+}

@@ -1,0 +1,7 @@
+// Replacement for the camera follow script: only the target that the scripts set.
+using UnityEngine;
+
+public class SmoothFollow2 : MonoBehaviour
+{
+	public Transform target;
+}
