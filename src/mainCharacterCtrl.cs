@@ -650,7 +650,7 @@ public class mainCharacterCtrl : MonoBehaviour
         {
             int tmp = PlayerPrefs.GetInt("iloscPrzyjazdu") + 10;
             dodajIzapiszItemUI("rower", tmp);
-        }else if (globalData.dataGlobal.rodzajItemu == "iloscHak")
+        }else if (globalData.dataGlobal.rodzajItemu == "hak")
         {
             int tmp = PlayerPrefs.GetInt("iloscHak") + 10;
             dodajIzapiszItemUI("hak", tmp);
