@@ -306,7 +306,7 @@ public class strzelanieZkarabinu : MonoBehaviour {
             other.tag = "Untagged";
 
 			globalData.dataGlobal.atakowanie = false;
-            globalData.dataGlobal.atakujaceMniePostacie.Remove(globalData.dataGlobal.atakujaceMniePostacie.Find(x => gameObject == x));
+            globalData.dataGlobal.atakujaceMniePostacie.Remove(globalData.dataGlobal.atakujaceMniePostacie.Find(x => other == x));
             robotScript.StopAllCoroutines();
             robotScript.GetComponent<SphereCollider>().enabled=false;
             robotScript.transform.position = new Vector3(robotScript.transform.position.x, robotScript.transform.position.y-1.0f,robotScript.transform.position.z);

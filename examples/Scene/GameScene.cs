@@ -259,6 +259,7 @@ public static class GameScene
 		GameObject r = obj("robot", null, 10, 0, 0, "robotGracza");
 		robot = r.AddComponent<mojRobot>();
 		robot.nma = r.AddComponent<NavMeshAgent>();
+		robot.nma.speed = 10;
 		robot.mojAnim = r.AddComponent<Animator>();
 		GameObject rm = obj("model", r.transform);
 		for (int i = 0; i < 3; i++) obj("czesc" + i, rm.transform, 0, i);
