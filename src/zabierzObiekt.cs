@@ -42,8 +42,8 @@ public class zabierzObiekt : MonoBehaviour
 					case "pistolet":
 					if (mCh)
 					{
-						// The equipped weapon's ammo changes live. Other weapons change through
-						// PlayerPrefs, per weapon index: pistol +27 up to 36, uzi +32 up to 96,
+						// The equipped weapon's reserve changes live. Other weapons' saved reserve
+						// ("ammo_b_N") rises, per weapon index: pistol +27 up to 36, uzi +32 up to 96,
 						// mk4 +30 up to 90, rocket +5 up to 50, grenade +5 up to 10.
 						if (mCh.RifleShooting.bron == 0)
 						{
@@ -52,7 +52,7 @@ public class zabierzObiekt : MonoBehaviour
 						}
 						else
 						{
-							ammo = PlayerPrefs.GetInt("ammo_a_" + 0) + 27;
+							ammo = PlayerPrefs.GetInt("ammo_b_" + 0) + 27;
 							ammo = Mathf.Clamp(ammo, 0, 36);
 							
 							PlayerPrefs.SetInt("ammo_b_" + 0, ammo);
@@ -72,7 +72,7 @@ public class zabierzObiekt : MonoBehaviour
 						}
 						else
 						{
-							ammo = PlayerPrefs.GetInt("ammo_a_" + 1) + 32;
+							ammo = PlayerPrefs.GetInt("ammo_b_" + 1) + 32;
 							ammo = Mathf.Clamp(ammo, 0, 96);
 							
 							PlayerPrefs.SetInt("ammo_b_" + 1, ammo);
@@ -92,7 +92,7 @@ public class zabierzObiekt : MonoBehaviour
 						}
 						else
 						{
-							ammo = PlayerPrefs.GetInt("ammo_a_" + 2) + 30;
+							ammo = PlayerPrefs.GetInt("ammo_b_" + 2) + 30;
 							ammo = Mathf.Clamp(ammo, 0, 90);
 							
 							PlayerPrefs.SetInt("ammo_b_" + 2, ammo);
@@ -114,7 +114,7 @@ public class zabierzObiekt : MonoBehaviour
 							}
 							else
 							{
-								ammo = PlayerPrefs.GetInt("ammo_a_" + 3) + 5;
+								ammo = PlayerPrefs.GetInt("ammo_b_" + 3) + 5;
 								ammo = Mathf.Clamp(ammo, 0, 50);
 								
 								PlayerPrefs.SetInt("ammo_b_" + 3, ammo);
@@ -135,7 +135,7 @@ public class zabierzObiekt : MonoBehaviour
 						}
 						else
 						{
-							ammo = PlayerPrefs.GetInt("ammo_a_" + 4) + 5;
+							ammo = PlayerPrefs.GetInt("ammo_b_" + 4) + 5;
 							ammo = Mathf.Clamp(ammo, 0, 10);
 							
 							PlayerPrefs.SetInt("ammo_b_" + 4, ammo);
