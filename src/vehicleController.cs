@@ -288,6 +288,7 @@ public class vehicleController : MonoBehaviour
 					gaz_btn.SetActive(true);
 
 					canControl = true;
+					enabled = true;
 					globalData.dataGlobal.naMaszynie = true;
 					iBooton.sprawdzKomendy();
 					
