@@ -321,7 +321,7 @@ public static class GameScene
 		});
 		icon = obj("ikonaDom", ui, 0, 0, 0, "dom").AddComponent<DragHandeler>();
 		icon.cameraS = builderCam;
-		GameObject zone = obj("strefaBudowy", null, 0, 0, 500);
+		GameObject zone = obj("strefaBudowy", null, 0, 0, 520);
 		zone.AddComponent<BoxCollider>().isTrigger = true;
 		zone.AddComponent<objBuildTrigger>();
 		obj("siatka", ui).AddComponent<onDragRebuildGrid>();
