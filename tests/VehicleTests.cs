@@ -119,6 +119,9 @@ public class VehicleTests : SceneTest
 		Assert.Equal(100, TrafficLaneManager.Instance.TotalAIVehicles);
 		Assert.Same(GameScene.cam.GetComponent<przybizKamere>().camTarget, GameScene.cam.GetComponent<SmoothFollow2>().target);
 		Assert.Null(GameScene.cam.transform.parent);
+		var from = car.transform.position;
+		run(1);
+		Assert.Equal(10, Vector3.Distance(from, car.transform.position), 1);
 	}
 
 	[Fact]
