@@ -716,7 +716,7 @@ public class mainCharacterCtrl : MonoBehaviour
             }
             if(tmp == "case")
             {
-                nagrodyImg.sprite = imgItemu[10];
+                rodzajItemu.sprite = imgItemu[10];
                 iloscItemu.text = string.Empty;
             }
 

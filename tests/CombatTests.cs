@@ -126,13 +126,17 @@ public class CombatTests : SceneTest
 	}
 
 	[Fact]
-	public void BulletsOnTheRobotAndOnThePlayer()
+	public void WalkerAndRobotGunfireHitsThePlayerTheWalkerAndTheRobot()
 	{
 		frame();
-		hit(GameScene.robot.gameObject);
-		Assert.InRange(GameScene.robot.mojeZdrowie, 96, 99);
-		hit(player.gameObject);
+		var walkerGun = mech.pktWystrzalu.gameObject;
+		walkerGun.SendMessage("OnParticleCollision", player.gameObject);
 		Assert.Equal("HP99/100", player.hpGracza.text);
+		int health = mech.mojeZdrowie;
+		GameScene.robot.pktWystrzalu.gameObject.SendMessage("OnParticleCollision", mech.gameObject);
+		Assert.InRange(health - mech.mojeZdrowie, 1, 7);
+		walkerGun.SendMessage("OnParticleCollision", GameScene.robot.gameObject);
+		Assert.InRange(GameScene.robot.mojeZdrowie, 96, 99);
 	}
 
 	[Fact]

@@ -78,6 +78,7 @@ public class ItemTests : SceneTest
 		Assert.Equal(1, PlayerPrefs.GetInt("casesCount"));
 		Assert.True(PlayerPrefs.HasKey("case_0"));
 		Assert.Equal("x1", counter.casesCount.text);
+		Assert.Same(player.imgItemu[10], player.rodzajItemu.sprite);
 		Assert.Equal(1.2f, counter.transform.localScale.x, 3);
 		run(0.3f);
 		Assert.Equal(1f, counter.transform.localScale.x, 3);

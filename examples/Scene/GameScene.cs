@@ -53,6 +53,14 @@ public static class GameScene
 	static AudioClip clip(string name) => new AudioClip { name = name };
 	static Text text(string name, Transform parent) => obj(name, parent).AddComponent<Text>();
 	static ParticleSystem particles(string name, Transform parent, float y = 0) => obj(name, parent, 0, y).AddComponent<ParticleSystem>();
+	// The gun's particle hits reach strzelanieZkarabinu.OnParticleCollision.
+	static strzelanieZkarabinu gunHits(GameObject gun)
+	{
+		var s = gun.AddComponent<strzelanieZkarabinu>();
+		s.source = gun.AddComponent<AudioSource>();
+		s.source.clip = clip("trafienie");
+		return s;
+	}
 	static T[] many<T>(int n, System.Func<int, T> make) => Enumerable.Range(0, n).Select(make).ToArray();
 
 	static void assets()
@@ -106,6 +114,7 @@ public static class GameScene
 		hidden(obj("model", mechPrefab.transform));
 		m.pktWystrzalu = obj("pktWystrzalu", mechPrefab.transform, 0, 2, 1).transform;
 		m.ps = m.pktWystrzalu.gameObject.AddComponent<ParticleSystem>();
+		gunHits(m.pktWystrzalu.gameObject);
 		m.ps2 = particles("iskry", mechPrefab.transform, 2);
 		m.naboje = pickups.Take(5).ToArray();
 		m.wrakRobota = wreck;
@@ -149,9 +158,7 @@ public static class GameScene
 		vehicles = p.AddComponent<vehicleController>();
 
 		GameObject gun = obj("bron", p.transform, 0, 1.5f, 0.5f);
-		rifle = gun.AddComponent<strzelanieZkarabinu>();
-		rifle.source = gun.AddComponent<AudioSource>();
-		rifle.source.clip = clip("trafienie");
+		rifle = gunHits(gun);
 		rifle.mainChar = p.transform;
 		rifle.weapons = many(8, i =>
 		{
@@ -264,6 +271,7 @@ public static class GameScene
 		GameObject rm = obj("model", r.transform);
 		for (int i = 0; i < 3; i++) obj("czesc" + i, rm.transform, 0, i);
 		robot.pktWystrzalu = particles("lufa", r.transform, 2).transform;
+		gunHits(robot.pktWystrzalu.gameObject);
 		robot.ps2 = particles("blysk", r.transform, 2);
 		robot.rakieta = rocket;
 		robot.wrak = wreck;
