@@ -69,7 +69,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler,IEndD
         if(Input.mousePosition.y / Screen.height <= 0.68f)
         if (!created)
         {
-            proxy = Instantiate(itemToBuild_obj, Input.mousePosition, new Quaternion(0,0,0,0)) as GameObject;
+            proxy = Instantiate(itemToBuild_obj, Input.mousePosition, Quaternion.identity) as GameObject;
             gR = proxy.GetComponent<gridRays>();
             
             gR.enabled = true;
@@ -79,7 +79,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler,IEndD
         }
 
         // The proxy snaps only while gR.canBuild is true. Otherwise it follows the raw hit point,
-        // which keeps its last value if the ray misses.
+        // and stays where it is if the ray misses.
         if (Physics.Raycast(ray, out hit) && created && gR.canBuild)
         {
             objectHit = hit.transform;
@@ -105,7 +105,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler,IEndD
 
 
         }
-        else if (proxy != null)
+        else if (proxy != null && hit.collider != null)
         {
             Vector3 _point = hit.point;
             proxy.transform.position = _point;

@@ -14,9 +14,8 @@ public class dronCtrl : MonoBehaviour
     void look()
     {
        RaycastHit hit;
-       Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out hit, 100f);
-        // Smoke is placed where the drone looks, unless it sees the player. If the ray hits
-        // nothing, hit.point is zero and smoke appears at the world origin.
+       if (!Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out hit, 100f)) return;
+        // Smoke is placed where the drone looks, unless it sees the player or nothing within 100 units.
         if(hit.collider != null)
         if(hit.collider.tag == "Player"){
 

@@ -442,7 +442,7 @@ public class mainCharacterCtrl : MonoBehaviour
             // the stick only turns it.
             if (globalData.dataGlobal.jetpack || addJump)
             {
-                _myTransform.Rotate(new Vector3(0, _inputVec.x * rotateSpeed, 0) * Time.fixedDeltaTime);
+                _myTransform.Rotate(new Vector3(0, _inputVec.x * rotateSpeed, 0) * Time.deltaTime);
                 _rBody.Move(transform.forward * _speedMovement * Time.deltaTime);
             }
             else
@@ -452,16 +452,16 @@ public class mainCharacterCtrl : MonoBehaviour
                 // also moves forward, because smaller values were already taken.
                 if (_inputZ >= 0 && _inputZ < 0.5f)
                 {
-                    _myTransform.Rotate(new Vector3(0, _inputVec.x * rotateSpeed, 0) * Time.fixedDeltaTime);
+                    _myTransform.Rotate(new Vector3(0, _inputVec.x * rotateSpeed, 0) * Time.deltaTime);
                 }
                 else if (_inputZ > 0.1f)
                 {
-                    _myTransform.Rotate(new Vector3(0, _inputVec.x * rotateSpeed, 0) * Time.fixedDeltaTime);
+                    _myTransform.Rotate(new Vector3(0, _inputVec.x * rotateSpeed, 0) * Time.deltaTime);
                     _rBody.Move(_movement * Time.deltaTime);
                 }
                 else
                 {
-                    _myTransform.Rotate(new Vector3(0, _inputVec.x * rotateSpeed, 0) * Time.fixedDeltaTime);
+                    _myTransform.Rotate(new Vector3(0, _inputVec.x * rotateSpeed, 0) * Time.deltaTime);
                     // Backward input moves at half speed, and only when the stick points almost
                     // straight back: vertical at most -0.9 and horizontal within ±0.5.
                     if (_inputZ <= -0.9f && _inputX >= -0.5f && _inputX <= 0.5f)
@@ -477,7 +477,6 @@ public class mainCharacterCtrl : MonoBehaviour
 
             if (globalData.dataGlobal.jetpack == false)
             {
-                bHUD.CancelInvoke("walkAudioFunc");
                 if (!_animator.GetBool("biegnie"))
                 {
                     _animator.SetBool("biegnie", true);
@@ -522,8 +521,8 @@ public class mainCharacterCtrl : MonoBehaviour
                                 PlayerPrefs.SetInt("iloscHak", tmp);
                                 PlayerPrefs.Save();
                                 iloscHak.text = "x" + tmp.ToString();
+                                Invoke("hakEffectStart", 0.2f);
                             }
-                            Invoke("hakEffectStart", 0.2f);
                         }
                         transform.LookAt(new Vector3(globalData.dataGlobal.hakPosition.x, transform.position.y, globalData.dataGlobal.hakPosition.z));
                         if (!IsInvoking("hakEffectStart"))
@@ -654,6 +653,10 @@ public class mainCharacterCtrl : MonoBehaviour
         {
             int tmp = PlayerPrefs.GetInt("iloscHak") + 10;
             dodajIzapiszItemUI("hak", tmp);
+        }else if (globalData.dataGlobal.rodzajItemu == "robot")
+        {
+            int tmp = PlayerPrefs.GetInt("iloscRobot") + 10;
+            dodajIzapiszItemUI("robot", tmp);
         }
     }
 
@@ -866,12 +869,17 @@ public class mainCharacterCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Any collision cancels the grapple and snaps to the standing animation.
+    /// Any collision cancels the grapple, as arrival does, and snaps to the standing animation.
     /// </summary>
     void OnCollisionEnter(Collision coll)
     {
         _animator.Play("bazooka_stoi");
         globalData.dataGlobal.uruchomHak = false;
+        CancelInvoke("hakEffectStart");
+        _animator.SetBool("hak", false);
+        hakEffect.Stop();
+        hakLineRender.enabled = false;
+        Camera.main.fieldOfView = 60;
     }
 
     /// <summary>

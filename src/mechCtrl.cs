@@ -75,6 +75,7 @@ public class mechCtrl : MonoBehaviour {
 			transform.GetChild(0).gameObject.SetActive(true);
 			inArea = true;
 			collA = coll;
+			StopCoroutine("startAttack");
 			StartCoroutine("startAttack");
 		}
 	}
@@ -117,7 +118,8 @@ public class mechCtrl : MonoBehaviour {
 		
 			Debug.DrawRay(transform.position + Vector3.up, transform.TransformDirection(Vector3.forward) * 100, Color.red, 0.1f);
 		
-			// The dog variant deals 1 damage per pass and then pauses 0.5 to 1.5 s.
+			// The dog variant deals 1 damage per pass and then pauses 0.5 to 1.5 s; strzelaj bites once
+			// more when the ray below meets the target.
 			if (dog)
 			{
 				globalData.dataGlobal.hpGracza(1);
@@ -142,12 +144,14 @@ public class mechCtrl : MonoBehaviour {
 					
 						// strzela allows only one strzelaj burst at a time.
 						if(!strzela){
-							StartCoroutine("strzelaj");
 							strzela = true;
+							StartCoroutine("strzelaj");
 						}
 				}
 			}
 			
+			yield return null;
+		} else {
 			yield return null;
 		}
 		// Restarts itself after every pass. Only StopAllCoroutines in OnTriggerExit ends the loop.

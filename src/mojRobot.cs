@@ -34,7 +34,7 @@ public class mojRobot : MonoBehaviour {
 		InvokeRepeating("checkForNull", 2, 2);
 		przeciwnicy = globalData.dataGlobal.atakujaceMniePostacie;
 
-		// Read only here, so checkForNull uses the value from Start.
+		// Refreshed by checkForNull, which clears the list only outside an attack.
 		czyAtakuje = globalData.dataGlobal.atakowanie;
 
 		// The integer overload yields whole offsets from 1 to 4.
@@ -114,7 +114,7 @@ public class mojRobot : MonoBehaviour {
 				transform.LookAt(globalData.dataGlobal.atakujaceMniePostacie[przeciwnik].transform);
 
 					}
-				} else {
+				} else if (globalData.dataGlobal.atakujaceMniePostacie[0]) {
 
 				nma.SetDestination(globalData.dataGlobal.atakujaceMniePostacie[0].transform.position);
 			
@@ -197,6 +197,7 @@ public class mojRobot : MonoBehaviour {
 
 	void checkForNull(){
 
+		czyAtakuje = globalData.dataGlobal.atakowanie;
 		if (!czyAtakuje)
 		{
 			// Runs every 2 s. It also purges destroyed attackers.

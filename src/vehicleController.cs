@@ -301,6 +301,7 @@ public class vehicleController : MonoBehaviour
 					samochod_ctrl sCtrl = vehicleToDrive.GetComponent<samochod_ctrl>();
 					sCtrl.CancelInvoke();
 					sCtrl.enabled = false;
+					wColl = null;
 
 					transform.GetChild(0).gameObject.SetActive(false);
 					

@@ -201,6 +201,7 @@ public class zabierzObiekt : MonoBehaviour
 				obiekt.gameObject.SetActive(false);
 			}
 			
+			bc.enabled = false;
 			aSource.Play();
 			// The delay lets aSource finish playing before destruction.
 			Invoke("zniszcz", 1);

@@ -32,6 +32,10 @@ public class BuilderTests : SceneTest
 		dragTo(960, 540);
 		dragTo(965, 545);
 		Assert.Equal(GameScene.cells[1].transform.position, proxy.transform.position);
+		GameScene.builderCam.transform.rotation = Quaternion.Euler(-90, 0, 0);
+		dragTo(965, 545);
+		Assert.Equal(GameScene.cells[1].transform.position, proxy.transform.position);
+		GameScene.builderCam.transform.rotation = Quaternion.Euler(90, 0, 0);
 		Assert.Equal(new[] { "spring", "changeItemPos" }, sounds);
 		icon.OnEndDrag(pointer);
 		frame();

@@ -213,6 +213,20 @@ public class CombatTests : SceneTest
 	}
 
 	[Fact]
+	public void WalkerAfterTheBikeWaitsWhenItsRiderGetsOff()
+	{
+		frame();
+		GameScene.vehicles.vehicleToDrive = GameScene.bike;
+		GameScene.vehicles.driveVehicle();
+		frame();
+		mech.transform.position = GameScene.bike.transform.position + Vector3.forward * -3;
+		mech.SendMessage("OnTriggerEnter", GameScene.bike.AddComponent<BoxCollider>());
+		GameScene.vehicles.driveVehicle();
+		run(1);
+		Assert.Single(data.atakujaceMniePostacie, mech.gameObject);
+	}
+
+	[Fact]
 	public void DogVariantBites()
 	{
 		frame();
@@ -290,5 +304,9 @@ public class CombatTests : SceneTest
 		var smoke = GameObject.Find("dym(Clone)");
 		Assert.InRange(smoke.transform.position.z, 0, 3);
 		Assert.Equal(0, smoke.transform.position.y, 2);
+		Object.Destroy(smoke);
+		drone.position += Vector3.up * 1000;
+		run(0.2f);
+		Assert.Null(GameObject.Find("dym(Clone)"));
 	}
 }

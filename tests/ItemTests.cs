@@ -35,6 +35,7 @@ public class ItemTests : SceneTest
 		Assert.Same(player.imgItemu[0], player.rodzajItemu.sprite);
 		Assert.False(p.transform.GetChild(0).gameObject.activeSelf || p.transform.GetChild(1).gameObject.activeSelf);
 		Assert.True(p.GetComponent<AudioSource>().isPlaying);
+		Assert.False(p.GetComponent<zabierzObiekt>().bc.enabled);
 		run(1);
 		Assert.False(player.infoMineraly.activeSelf);
 		Assert.True(p == null);

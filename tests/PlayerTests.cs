@@ -14,6 +14,7 @@ public class PlayerTests : SceneTest
 		run(1);
 		Assert.Equal(10, position.z, 1);
 		Assert.True(animator.GetBool("biegnie"));
+		Assert.Contains(GameScene.hud.aSource.oneShots, c => c.name == "walk");
 		axes(0, 0);
 		frame();
 		Assert.False(animator.GetBool("biegnie"));
@@ -119,6 +120,8 @@ public class PlayerTests : SceneTest
 		run(1);
 		Assert.False(data.uruchomHak);
 		Assert.Equal(z, position.z);
+		Assert.Equal(60, GameScene.cam.fieldOfView);
+		Assert.False(player.hakLineRender.enabled || player.hakEffect.isPlaying || animator.GetBool("hak"));
 	}
 
 	[Fact]
@@ -175,6 +178,7 @@ public class PlayerTests : SceneTest
 	[InlineData("rakieta", "iloscRakiet", 110)]
 	[InlineData("jetpack", "iloscJetpack", 15)]
 	[InlineData("rower", "iloscPrzyjazdu", 13)]
+	[InlineData("robot", "iloscRobot", 13)]
 	public void RewardPaysTenOfTheKindLastPickedUp(string kind, string key, int count)
 	{
 		frame();
