@@ -16,7 +16,6 @@ public class dronCtrl : MonoBehaviour
        RaycastHit hit;
        if (!Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out hit, 100f)) return;
         // Smoke is placed where the drone looks, unless it sees the player or nothing within 100 units.
-        if(hit.collider != null)
         if(hit.collider.tag == "Player"){
 
              return;
