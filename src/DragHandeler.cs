@@ -69,7 +69,7 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler,IEndD
         if(Input.mousePosition.y / Screen.height <= 0.68f)
         if (!created)
         {
-            proxy = Instantiate(itemToBuild_obj, Input.mousePosition, Quaternion.identity) as GameObject;
+            proxy = Instantiate(itemToBuild_obj, Input.mousePosition, Quaternion.identity);
             gR = proxy.GetComponent<gridRays>();
             
             gR.enabled = true;
@@ -165,10 +165,10 @@ public class DragHandeler : MonoBehaviour, IBeginDragHandler, IDragHandler,IEndD
 
         StartCoroutine(sound.audioManager("builded", 0f));
 
-        if (proxy.GetComponent("CapsuleCollider") as CapsuleCollider != null)
+        if (proxy.GetComponent("CapsuleCollider") != null)
               proxy.GetComponent<CapsuleCollider>().enabled = true;
         else
-           if (proxy.GetComponent("BoxCollider") as BoxCollider != null)
+           if (proxy.GetComponent("BoxCollider") != null)
                proxy.GetComponent<BoxCollider>().enabled = true;
 
            // objectHit is the last ray hit, which may not be a grid cell if the pointer was last

@@ -139,7 +139,7 @@ public class strzelanieZkarabinu : MonoBehaviour {
             if(ammo>0)
             {
             Transform positionTransform = weapons[3].transform.GetChild(0);
-            GameObject rakietaObj = Instantiate(rakieta, positionTransform.position, Quaternion.identity) as GameObject;
+            GameObject rakietaObj = Instantiate(rakieta, positionTransform.position, Quaternion.identity);
             rakietaObj.transform.LookAt(mainChar.GetComponent<mainCharacterCtrl>().hitColl.point);
             ammo -= 1;
             // Weapons 3 and 5 hold one round, so they reload straight after each shot. The grenade
@@ -153,7 +153,7 @@ public class strzelanieZkarabinu : MonoBehaviour {
             if(ammo>0)
             {
             Transform positionTransform = weapons[4].transform.GetChild(0);
-            GameObject rakietaObj = Instantiate(grenade, positionTransform.position, Quaternion.identity) as GameObject;
+            GameObject rakietaObj = Instantiate(grenade, positionTransform.position, Quaternion.identity);
             rakietaObj.transform.LookAt(mainChar.GetComponent<mainCharacterCtrl>().hitColl.point);
             ammo -= 1;
             updateAmmoTxt();
@@ -169,7 +169,7 @@ public class strzelanieZkarabinu : MonoBehaviour {
             if (ammo > 0 && !reloading)
             {
                 Transform positionTransform = weapons[5].transform.GetChild(0);
-                GameObject rakietaObj = Instantiate(rakieta, positionTransform.position, Quaternion.identity) as GameObject;
+                GameObject rakietaObj = Instantiate(rakieta, positionTransform.position, Quaternion.identity);
                     rakietaObj.transform.LookAt(mainChar.GetComponent<mainCharacterCtrl>().hitColl.point);
                     ammo -= 1;
                     reloadFunc();

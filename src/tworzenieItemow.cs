@@ -108,7 +108,7 @@ public class tworzenieItemow : MonoBehaviour
 				kt = 8;
 			}
 			
-			GameObject tmp = Instantiate(items[kt], t.position, Quaternion.identity) as GameObject;
+			GameObject tmp = Instantiate(items[kt], t.position, Quaternion.identity);
 			tmp.transform.parent = t;
 			
 			globalData.dataGlobal.liczbaItemow++;
