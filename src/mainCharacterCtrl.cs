@@ -314,15 +314,13 @@ public class mainCharacterCtrl : MonoBehaviour
         GameObject p_ulica = GameObject.FindGameObjectWithTag("p_ulica");
         for (int i = 0; i < p_ulica.transform.childCount; i++)
         {
-            GameObject tmp = p_ulica.transform.GetChild(i).gameObject;
-            globalData.dataGlobal.p_ulica.Add(tmp);
+            globalData.dataGlobal.p_ulica.Add(p_ulica.transform.GetChild(i).gameObject);
         }
 
         GameObject p_cywile = GameObject.FindGameObjectWithTag("p_cywile");
         for (int i = 0; i < p_cywile.transform.childCount; i++)
         {
-            GameObject tmp = p_cywile.transform.GetChild(i).gameObject;
-            globalData.dataGlobal.p_cywile.Add(tmp);
+            globalData.dataGlobal.p_cywile.Add(p_cywile.transform.GetChild(i).gameObject);
         }
 
         TrafficLaneManager.Instance.SetActiveMap(0);

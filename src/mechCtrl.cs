@@ -51,7 +51,7 @@ public class mechCtrl : MonoBehaviour {
 		// Health stays 100 until this runs one second after Start. Example: lvl 10 gives 100 +
 		// 10*3 = 130.
 		Invoke("updateHP", 1.0f);
-		globalData.dataGlobal.auta.Add(gameObject.transform.gameObject);
+		globalData.dataGlobal.auta.Add(gameObject);
 		nma = GetComponent<NavMeshAgent>();
 		// Adds 1 to 5 units to the stopping distance, so walkers do not all halt at the same
 		// range.
@@ -99,7 +99,7 @@ public class mechCtrl : MonoBehaviour {
 			// restarts every pass.
 			if (!globalData.dataGlobal.atakujaceMniePostacie.Exists(x => this.gameObject == x))
 			{
-				globalData.dataGlobal.atakujaceMniePostacie.Add(this.transform.gameObject);
+				globalData.dataGlobal.atakujaceMniePostacie.Add(this.gameObject);
 			}			
 
 			if (inArea)

@@ -316,9 +316,9 @@ public class strzelanieZkarabinu : MonoBehaviour {
 			robotScript.aSource.PlayOneShot(robotScript.aClips[2], 1f);
 			globalData.dataGlobal.liczbaMechow -= 1;
             globalData.dataGlobal.dodajMecha();
-			int endVal2 = PlayerPrefs.GetInt("aktualnyWynik")+1;
-			PlayerPrefs.SetInt("aktualnyWynik",endVal2);
-			globalData.dataGlobal.score.text = endVal2.ToString();
+			int aktualnyWynik = PlayerPrefs.GetInt("aktualnyWynik")+1;
+			PlayerPrefs.SetInt("aktualnyWynik",aktualnyWynik);
+			globalData.dataGlobal.score.text = aktualnyWynik.ToString();
             globalData.dataGlobal.dodajExp();
                     // Removes entries whose objects have been destroyed.
                     globalData.dataGlobal.atakujaceMniePostacie.RemoveAll(pustePostacie => pustePostacie == null);
