@@ -149,11 +149,8 @@ public class mechCtrl : MonoBehaviour {
 						}
 				}
 			}
-			
-			yield return null;
-		} else {
-			yield return null;
 		}
+		yield return null;
 		// Restarts itself after every pass. Only StopAllCoroutines in OnTriggerExit ends the loop.
 		StartCoroutine("startAttack");
 		// repeat
